@@ -1,0 +1,31 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace QLLinhKien.GUI.KhuyenMai
+{
+    /// <summary>
+    /// Interaction logic for KhuyenMaiInput.xaml
+    /// </summary>
+    public partial class KhuyenMaiInput : Window
+    {
+        public static KhuyenMaiInput Instance;
+         public KhuyenMaiInput()
+        {
+            InitializeComponent();
+           
+        }
+
+         public static KhuyenMaiInput Singleton()
+        {
+            if (Instance == null)
+            {
+                Instance = new KhuyenMaiInput();
+            }
+            return Instance;
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+        }
+    }
+}

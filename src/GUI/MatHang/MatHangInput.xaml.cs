@@ -1,0 +1,43 @@
+using System.Windows;
+using System.Windows.Controls;
+using QLLinhKien.BLL;
+
+namespace QLLinhKien.GUI.MatHang
+{
+    /// <summary>
+    /// Interaction logic for MatHangInput.xaml
+    /// </summary>
+    public partial class MatHangInput : Window
+    {
+        MATHANG_BLL mathang = new MATHANG_BLL();
+        Utility util = new Utility();
+        public static MatHangInput Instance;
+        public MatHangInput()
+        {
+            InitializeComponent();
+        }
+        public static MatHangInput Singleton()
+        {
+            if (Instance == null)
+            {
+                Instance = new MatHangInput();
+            }
+            return Instance;
+        }
+
+        private void btnHuy_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+
+        private void btnLuu_Click(object sender, RoutedEventArgs e)
+        {
+            if (txtTenMatHang.Text == "" || txtNuocSanXuat.Text == "" || txtNhaSanXuat.Text == "" || txtLoaiHang.Text == "" || txtGiaMua.Text == "" || txtGiaBan.Text == "" || txtThoiGianBH.Text == "" || txtThue.Text == "")
+            {
+                MessageBox.Show("Lỗi nhập liệu! Đề nghị nhập lại", "Thông Báo");
+                return;
+            }
+            
+        }
+    }
+}
