@@ -21,5 +21,10 @@ namespace QLLinhKien.GUI.KhachHang
             }
             return Instance;
         }
+
+        private void Window_Closed(object sender, System.EventArgs e)
+        {
+            Instance = null;
+        }
     }
 }

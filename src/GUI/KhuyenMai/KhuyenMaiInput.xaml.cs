@@ -24,6 +24,11 @@ namespace QLLinhKien.GUI.KhuyenMai
             return Instance;
         }
 
+        private void Window_Closed(object sender, System.EventArgs e)
+        {
+            Instance = null;
+        }
+
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
         }

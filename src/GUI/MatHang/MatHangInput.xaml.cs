@@ -25,6 +25,11 @@ namespace QLLinhKien.GUI.MatHang
             return Instance;
         }
 
+        private void Window_Closed(object sender, System.EventArgs e)
+        {
+            Instance = null;
+        }
+
         private void btnHuy_Click(object sender, RoutedEventArgs e)
         {
             this.Close();
