@@ -164,13 +164,16 @@ namespace QLLinhKien.BLL
                     case "NUOCSX":
                         strCode = "PV0001";
                         return strCode;
+                    case "MATHANG":
+                        strCode = "MH0001";
+                        return strCode;
                 }
             }
 
             strCode = temp.Rows[0][0].ToString();
             strCode.Trim();
-            string phanso = (Convert.ToInt32(strCode.Substring(3)) + 1).ToString();
-            string phanchu = strCode.Substring(0, 3);
+            string phanso = (Convert.ToInt32(strCode.Substring(2)) + 1).ToString();
+            string phanchu = strCode.Substring(0, 2);
             string phanso2 = "000" + phanso;
             r = phanso2.Length - 4;
             strKq = phanchu + phanso2.Substring(r);

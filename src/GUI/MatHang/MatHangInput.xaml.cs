@@ -42,7 +42,15 @@ namespace QLLinhKien.GUI.MatHang
                 MessageBox.Show("Lỗi nhập liệu! Đề nghị nhập lại", "Thông Báo");
                 return;
             }
-            
+            if (util.CheckNameInput(txtTenMatHang.Text, "MATHANG"))
+            {
+                MessageBox.Show("Tên mặt hàng đã tồn tại! Đề nghị nhập lại", "Thông Báo");
+                return;
+            }
+            string mamh = util.GenerateCode("MATHANG", "MaMH");
+            mathang.insertMH(mamh, txtLoaiHang.Text, txtTenMatHang.Text, txtNhaSanXuat.Text, txtGiaMua.Text, txtGiaBan.Text, txtThue.Text, txtThoiGianBH.Text, txtNuocSanXuat.Text);
+            MessageBox.Show("Lưu thành công!", "Thông Báo");
+            this.Close();
         }
     }
 }
