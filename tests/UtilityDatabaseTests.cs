@@ -32,5 +32,34 @@ namespace QLLinhKien.Tests
             Assert.True(util.CheckNameInput("Kingston", "NHASANXUAT"));
             Assert.False(util.CheckNameInput("Intel", "NHASANXUAT"));
         }
+
+        // Khuyến mãi trong tháng 12/2026: giảm giá và quà, chỉ giảm giá, chỉ quà, không có gì
+        static void SeedKM()
+        {
+            StandIn.Exec("delete from KHUYENMAI");
+            string sql = "insert into KHUYENMAI values (@p0, '2026-12-01', '2026-12-31', @p1, @p2)";
+            StandIn.Exec(sql, "MH0201", 10.0, "Chuột");
+            StandIn.Exec(sql, "MH0202", 15.0, "");
+            StandIn.Exec(sql, "MH0203", 0.0, "Lót chuột");
+            StandIn.Exec(sql, "MH0204", 0.0, "");
+        }
+
+        [Fact]
+        public void CheckDateKM_TellsBothDiscountGiftOrNone()
+        {
+            SeedKM();
+            Assert.Equal(3, util.CheckDateKM("2026-12-24", "MH0201"));
+            Assert.Equal(1, util.CheckDateKM("2026-12-24", "MH0202"));
+            Assert.Equal(2, util.CheckDateKM("2026-12-24", "MH0203"));
+            Assert.Equal(0, util.CheckDateKM("2026-12-24", "MH0204"));
+            Assert.Equal(0, util.CheckDateKM("2027-01-05", "MH0201"));
+        }
+
+        [Fact]
+        public void GetValueKM_GivesTheDiscount()
+        {
+            SeedKM();
+            Assert.Equal("15", util.GetValueKM("2026-12-24", 3, "MH0202"));
+        }
     }
 }

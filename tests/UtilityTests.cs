@@ -1,3 +1,4 @@
+using System.Data;
 using QLLinhKien.BLL;
 using Xunit;
 
@@ -45,6 +46,18 @@ namespace QLLinhKien.Tests
         public void Encrypt_IsBase64OfMd5OfUtf16()
         {
             Assert.Equal("GaKFQUS2Oo92F6byJQGbEg==", util.Encrypt("admin"));
+        }
+
+        [Fact]
+        public void CheckNamePower_LooksAtTheNameColumn()
+        {
+            var ds = new DataSet();
+            DataTable t = ds.Tables.Add();
+            t.Columns.Add();
+            t.Columns.Add();
+            t.Rows.Add("MH0001", "Chuột");
+            Assert.True(util.CheckNamePower("Chuột", ds));
+            Assert.False(util.CheckNamePower("MH0001", ds));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using QLLinhKien.BLL;
 
 namespace QLLinhKien.GUI.KhuyenMai
 {
@@ -8,6 +9,7 @@ namespace QLLinhKien.GUI.KhuyenMai
     /// </summary>
     public partial class KhuyenMaiInput : Window
     {
+        MATHANG_BLL mathang = new MATHANG_BLL();
         public static KhuyenMaiInput Instance;
          public KhuyenMaiInput()
         {
@@ -31,6 +33,7 @@ namespace QLLinhKien.GUI.KhuyenMai
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            dtgMatHang.ItemsSource = mathang.load().Tables[0].DefaultView;
         }
     }
 }
