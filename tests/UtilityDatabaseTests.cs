@@ -33,6 +33,14 @@ namespace QLLinhKien.Tests
             Assert.False(util.CheckNameInput("Intel", "NHASANXUAT"));
         }
 
+        [Fact]
+        public void GetName_FindsOnlyTheRowWithTheCode()
+        {
+            var rows = util.GetName("SX0002", "MaNSX", "NHASANXUAT").Tables[0].Rows;
+            Assert.Equal(1, rows.Count);
+            Assert.Equal("Kingston", rows[0][1]);
+        }
+
         // Khuyến mãi trong tháng 12/2026: giảm giá và quà, chỉ giảm giá, chỉ quà, không có gì
         static void SeedKM()
         {
