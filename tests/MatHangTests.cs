@@ -62,6 +62,16 @@ namespace QLLinhKien.Tests
         }
 
         [Fact]
+        public void InsertMH_FailingProcedureLeavesLaterWritesWorking()
+        {
+            Insert("MH0109", "Quạt");
+            Assert.Throws<SqlException>(() => Insert("MH0109", "Quạt"));
+            Assert.Throws<SqlException>(() => new GetData().RunSql("delete from KHONGCO"));
+            mathang.deleteMH("MH0109");
+            Assert.Empty(util.GetName("MH0109", "MaMH", "MATHANG").Tables[0].Rows);
+        }
+
+        [Fact]
         public void SearchMaMH_FindsByPartOfTheCode()
         {
             Insert("MH0106", "Bàn phím");
