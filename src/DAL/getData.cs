@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using QLLinhKien;
@@ -5,7 +6,7 @@ namespace QLLinhKien.DAL
 {
     class GetData
     {
-        public static string connString = @"Server=LocalHost;Database=QLCUAHANGLINHKIEN;User ID=sa;Pwd=<password>";
+        public static string connString = ConfigurationManager.ConnectionStrings["QLCUAHANGLINHKIEN"].ConnectionString;
         public static SqlConnection conn = new SqlConnection(connString);
         
         
