@@ -60,7 +60,7 @@ namespace QLLinhKien.BLL
             try
             {
                 //Khởi tạo biến Regex
-                string Pattern_ = ChuoiCon.ToUpper();
+                string Pattern_ = Regex.Escape(ChuoiCon.ToUpper());
                 Regex rg = new Regex(Pattern_);
                 if (rg.IsMatch(ChuoiCha.ToUpper()))
                     return true;
@@ -78,6 +78,7 @@ namespace QLLinhKien.BLL
         {
             try
             {
+                str = str.Trim();
                 //Chuoi cha
                 string Chuoi1 = str.ToLower();
                 //Chuoi con
