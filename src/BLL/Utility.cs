@@ -243,10 +243,10 @@ namespace QLLinhKien.BLL
         }
         #endregion
         #region chuyển Format Ngày dd/mm/yyyy ---> mm/dd/yyyy
-        public string ConverDateFormat(string abc)
+        public string ConverDateFormat(string strDate)
         {
             string[] arStr = new string[3];
-            arStr = abc.Split('/');
+            arStr = strDate.Split('/');
             return arStr[1] + "/" + arStr[0] + "/" + arStr[2];
         } 
         #endregion
